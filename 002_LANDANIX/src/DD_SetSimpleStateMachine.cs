@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[RequireComponent(typeof(DD_UpdateDictionaryOnEnable))]
+public class DD_SetSimpleStateMachine : MonoBehaviour
+{
+    public string m_dataID = string.Empty;
+
+    private void Awake()
+    {
+    }
+
+    void OnDataDictionaryUpdated(UIDataDictionary dictionary)
+    {
+        SimpleStateMachine label = gameObject.GetComponent<SimpleStateMachine>() as SimpleStateMachine;
+        label.SetState((string)dictionary.Get(m_dataID, string.Empty));
+    }
+}
