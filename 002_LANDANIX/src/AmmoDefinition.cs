@@ -1,0 +1,5 @@
+public class AmmoDefinition
+{
+	public float m_damage;
+	public float m_splashRadius;
+}

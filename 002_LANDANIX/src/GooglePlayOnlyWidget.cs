@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GooglePlayOnlyWidget : MonoBehaviour
+{
+	void OnEnable()
+	{
+		if (!GameTweaks.Instance().GooglePlayServicesEnabled())
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public class IAPParams
+{
+	public int m_subscriptionGems;
+	public int m_subscriptionDays;
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+// m_counts[i] is the number of tanks of m_definitions[i].
+public class TankInventory
+{
+	public List<TankDefinition> m_definitions = new List<TankDefinition>();
+	public List<int> m_counts = new List<int>();
+
+	public TankInventory()
+	{
+	}
+
+	public TankInventory(TankInventory other)
+	{
+		m_definitions = new List<TankDefinition>(other.m_definitions);
+		m_counts = new List<int>(other.m_counts);
+	}
+
+	public int GetTotalNumOfTanks()
+	{
+		int total = 0;
+		foreach (int count in m_counts)
+		{
+			total += count;
+		}
+		return total;
+	}
+
+	public void Read(BinaryReader br) { throw new NotImplementedException(); }
+	public void Write(BinaryWriter bw) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+public class TankStore
+{
+	public enum UiStatType
+	{
+		Damage,
+		Range,
+		Speed,
+		Health,
+		FireRate
+	}
+
+	static TankStore g_instance = null;
+
+	public Dictionary<eTankType, int> m_maxLevels = new Dictionary<eTankType, int>();
+
+	public static TankStore Instance()
+	{
+		if (g_instance == null)
+		{
+			g_instance = new TankStore();
+		}
+		return g_instance;
+	}
+
+	public int GetMaxLevel(eTankType type)
+	{
+		int level;
+		return m_maxLevels.TryGetValue(type, out level) ? level : 1;
+	}
+
+	public static List<UiStatType> GetUnitStatTypes(eTankType type) { throw new NotImplementedException(); }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TrackedObject<T> : MonoBehaviour where T : TrackedObject<T>
+{
+}

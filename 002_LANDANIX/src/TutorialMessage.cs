@@ -1,0 +1,10 @@
+public class TutorialMessage
+{
+	public enum eAlign
+	{
+		TopLeft,
+		TopRight,
+		BottomLeft,
+		BottomRight
+	}
+}

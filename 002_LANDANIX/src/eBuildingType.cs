@@ -1,0 +1,9 @@
+public enum eBuildingType
+{
+	HQ,
+	RESOURCE,
+	MINE,
+	ROADBLOCK,
+	POWERUP_LAB,
+	RESEARCH_LAB
+}

@@ -1,0 +1,7 @@
+public enum eLeaderboardLevel
+{
+	LOCAL,
+	REGIONAL,
+	NATIONAL,
+	GLOBAL
+}

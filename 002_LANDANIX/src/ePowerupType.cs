@@ -1,0 +1,8 @@
+public enum ePowerupType
+{
+	ARMOUR,
+	DAMAGE,
+	ACCURACY,
+	FIRE_RATE,
+	SPEED
+}

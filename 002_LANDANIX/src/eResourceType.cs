@@ -1,0 +1,6 @@
+public enum eResourceType
+{
+	NONE,
+	METAL,
+	OIL
+}

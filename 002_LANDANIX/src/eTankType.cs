@@ -1,0 +1,9 @@
+public enum eTankType
+{
+	Scout,
+	Tank,
+	HeavyTank,
+	Artillery,
+	RocketLauncher,
+	AntiAir
+}

@@ -1,0 +1,35 @@
+// Stand-in for the game server's side of the player requests: not rebuilt. Submit applies at
+// once what the server's answer would, then calls back.
+using System;
+
+public class LinkGoogleAccountLogic
+{
+    readonly string m_accountName;
+
+    public LinkGoogleAccountLogic(string accountName) => m_accountName = accountName;
+
+    public void Submit(Action callback)
+    {
+        throw new NotImplementedException();
+    }
+}
+
+public class CollectSubscriptionLogic
+{
+    public void Submit(Action callback)
+    {
+        throw new NotImplementedException();
+    }
+}
+
+public class CollectVehicleResearchLogic
+{
+    readonly ResearchLabInstance m_lab;
+
+    public CollectVehicleResearchLogic(ResearchLabInstance lab) => m_lab = lab;
+
+    public void Submit(Action callback = null)
+    {
+        throw new NotImplementedException();
+    }
+}
