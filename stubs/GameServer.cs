@@ -16,6 +16,10 @@ public class LinkGoogleAccountLogic
 
 public class CollectSubscriptionLogic
 {
+    bool m_finished;
+
+    public bool IsFinished() => m_finished;
+
     public void Submit(Action callback)
     {
         throw new NotImplementedException();

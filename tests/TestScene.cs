@@ -26,6 +26,26 @@ public static class TestScene
         return go;
     }
 
+    // A front end as a scene holds it: FEScreenManager and FEScreenManagerInput over inactive screens.
+    public static FEScreenManager FrontEnd(params string[] screens)
+    {
+        GameObject ui = new GameObject("UI");
+        ui.SetActive(false);
+        FEScreenManager manager = ui.AddComponent<FEScreenManager>();
+        ui.AddComponent<FEScreenManagerInput>();
+        foreach (string name in screens)
+        {
+            Make(name, ui.transform, typeof(FEScreen)).SetActive(false);
+        }
+        ui.SetActive(true);
+        return manager;
+    }
+
+    public static GameObject Child(FEScreenManager manager, string screen, string name, params Type[] components)
+    {
+        return Make(name, manager.FindScreen(screen).transform, components);
+    }
+
     public static void Run(int frames, float deltaTime = 0.1f)
     {
         for (int i = 0; i < frames; i++)

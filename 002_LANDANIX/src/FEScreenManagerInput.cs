@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FEScreenManagerInput : MonoBehaviour
@@ -15,5 +14,18 @@ public class FEScreenManagerInput : MonoBehaviour
 		return g_instance;
 	}
 
-	public Vector3 GetActionPosition() { throw new NotImplementedException(); }
+	public Vector3 GetActionPosition()
+	{
+		return Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
+	}
+
+	// Escape is the Android back key.
+	void Update()
+	{
+		FEScreen screen = FEScreenManager.Instance().GetCurrentScreen();
+		if (Input.GetKeyDown(KeyCode.Escape) && screen != null)
+		{
+			screen.SendMessageToScreen("OnBackButton");
+		}
+	}
 }
