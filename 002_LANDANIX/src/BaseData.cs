@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 
 public class BaseData
@@ -14,6 +13,15 @@ public class BaseData
 	public int GetSkin() { return m_skin; }
 	public void SetSkin(int skin) { m_skin = skin; }
 
-	public void Read(BinaryReader br, int version) { throw new NotImplementedException(); }
-	public void Write(BinaryWriter bw) { throw new NotImplementedException(); }
+	public void Read(BinaryReader br, int version)
+	{
+		m_playerID = br.ReadString();
+		m_baseLevel = br.ReadInt32();
+	}
+
+	public void Write(BinaryWriter bw)
+	{
+		bw.Write(m_playerID);
+		bw.Write(m_baseLevel);
+	}
 }

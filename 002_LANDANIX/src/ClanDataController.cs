@@ -1,9 +1,11 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
 
 public class ClanDataController
 {
 	static ClanDataController g_instance = null;
+
+	public Dictionary<string, ClanData> m_clans = new Dictionary<string, ClanData>();
 
 	public static ClanDataController Instance()
 	{
@@ -14,6 +16,20 @@ public class ClanDataController
 		return g_instance;
 	}
 
-	public void WriteReplayClanData(BinaryWriter bw, string clanId) { throw new NotImplementedException(); }
-	public void ReadReplayClanData(BinaryReader br) { throw new NotImplementedException(); }
+	public void WriteReplayClanData(BinaryWriter bw, string clanId)
+	{
+		ClanData clan = m_clans[clanId];
+		bw.Write(clanId);
+		bw.Write(clan.m_name);
+		bw.Write(clan.m_badge);
+	}
+
+	public void ReadReplayClanData(BinaryReader br)
+	{
+		ClanData clan = new ClanData();
+		clan.m_clanId = br.ReadString();
+		clan.m_name = br.ReadString();
+		clan.m_badge = br.ReadInt32();
+		m_clans[clan.m_clanId] = clan;
+	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -28,6 +27,25 @@ public class TankInventory
 		return total;
 	}
 
-	public void Read(BinaryReader br) { throw new NotImplementedException(); }
-	public void Write(BinaryWriter bw) { throw new NotImplementedException(); }
+	public void Read(BinaryReader br)
+	{
+		int count = br.ReadInt32();
+		for (int i = 0; i < count; ++i)
+		{
+			TankDefinition def = new TankDefinition();
+			def.Read(br);
+			m_definitions.Add(def);
+			m_counts.Add(br.ReadInt32());
+		}
+	}
+
+	public void Write(BinaryWriter bw)
+	{
+		bw.Write(m_definitions.Count);
+		for (int i = 0; i < m_definitions.Count; ++i)
+		{
+			m_definitions[i].Write(bw);
+			bw.Write(m_counts[i]);
+		}
+	}
 }
