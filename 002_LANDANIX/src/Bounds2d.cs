@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,5 +16,13 @@ public class Bounds2d
 		m_maxY = maxY;
 	}
 
-	public bool IsInside(List<Vector2> points) { throw new NotImplementedException(); }
+	public bool Contains(Vector2 point)
+	{
+		return point.x >= m_minX && point.x <= m_maxX && point.y >= m_minY && point.y <= m_maxY;
+	}
+
+	public bool IsInside(List<Vector2> points)
+	{
+		return points.TrueForAll(Contains);
+	}
 }

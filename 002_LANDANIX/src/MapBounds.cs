@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class MapBounds
@@ -6,6 +5,6 @@ public class MapBounds
 	public MapCoord MinCoord;
 	public MapCoord MaxCoord;
 
-	public Vector3 WorldCentre { get { throw new NotImplementedException(); } }
-	public Vector3 WorldSize { get { throw new NotImplementedException(); } }
+	public Vector3 WorldCentre { get { return (MapUtils.MapToLocalPos(MinCoord) + MapUtils.MapToLocalPos(MaxCoord)) * 0.5f; } }
+	public Vector3 WorldSize { get { return MapUtils.MapToLocalPos(MaxCoord) - MapUtils.MapToLocalPos(MinCoord); } }
 }
