@@ -1,5 +1,3 @@
-using System;
-
 public class AirstrikeController
 {
 	static AirstrikeController g_instance = null;
@@ -13,5 +11,12 @@ public class AirstrikeController
 		return g_instance;
 	}
 
-	public void ClearAirstrikeMarker(int teamIndex) { throw new NotImplementedException(); }
+	// Only the attacking team (0), the player's, has an airstrike marker on screen.
+	public void ClearAirstrikeMarker(int teamIndex)
+	{
+		if (teamIndex == 0)
+		{
+			ManualPathTargetUi.Instance().CancelAirstrikeMarker();
+		}
+	}
 }
