@@ -189,6 +189,7 @@ public class ScreenTests
         Assert.Equal(Vector3.one * 0.75f, scaler.transform.localScale);
         Assert.Equal(Vector3.one, TestScene.Make("Wide", null, typeof(ScaleScreenBelowResolution)).transform.localScale);
         Screen.width = 1024;
+        Screen.height = 768;
     }
 
     [Fact]
