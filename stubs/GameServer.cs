@@ -10,7 +10,8 @@ public class LinkGoogleAccountLogic
 
     public void Submit(Action callback)
     {
-        throw new NotImplementedException();
+        PlayerData.m_googleAccountName = m_accountName;
+        callback?.Invoke();
     }
 }
 
@@ -20,9 +21,14 @@ public class CollectSubscriptionLogic
 
     public bool IsFinished() => m_finished;
 
+    // The gems are granted and the next collect opens a day later.
     public void Submit(Action callback)
     {
-        throw new NotImplementedException();
+        SubscriptionData data = PlayerData.GetSubscriptionData();
+        PlayerData.m_gems += data.m_gems;
+        data.m_collectTime = ServerTime.GetCurrentTimeInSeconds() + 24 * 60 * 60;
+        m_finished = true;
+        callback?.Invoke();
     }
 }
 

@@ -5,6 +5,8 @@ public static class PlayerData
 	public static string m_dbID = string.Empty;
 	public static string m_playerToken = string.Empty;
 	public static int m_medals;
+	public static int m_gems;
+	public static string m_googleAccountName;
 	public static TankInventory m_tankInventory = new TankInventory();
 	public static BuildingInventory m_buildingInventory = new BuildingInventory();
 	public static BaseData m_baseData = new BaseData();
