@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 public class TankStore
@@ -31,5 +30,14 @@ public class TankStore
 		return m_maxLevels.TryGetValue(type, out level) ? level : 1;
 	}
 
-	public static List<UiStatType> GetUnitStatTypes(eTankType type) { throw new NotImplementedException(); }
+	// Artillery and rocket launchers fire salvos, so they show no fire rate.
+	public static List<UiStatType> GetUnitStatTypes(eTankType type)
+	{
+		List<UiStatType> stats = new List<UiStatType> { UiStatType.Damage, UiStatType.Range, UiStatType.Speed, UiStatType.Health };
+		if (type != eTankType.Artillery && type != eTankType.RocketLauncher)
+		{
+			stats.Add(UiStatType.FireRate);
+		}
+		return stats;
+	}
 }

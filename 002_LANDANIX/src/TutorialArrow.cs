@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class TutorialArrow
@@ -21,5 +20,17 @@ public class TutorialArrow
 
 	public Transform GetTarget() { return m_target; }
 	public eType GetTargetType() { return m_targetType; }
-	public void SetupArrow(GameObject arrowObject, Camera camera) { throw new NotImplementedException(); }
+
+	// A map target is seen through the map camera and placed at the same spot of the given camera's view.
+	public void SetupArrow(GameObject arrowObject, Camera camera)
+	{
+		Vector3 position = m_target.position;
+		if (m_targetType == eType.MAP)
+		{
+			Vector3 viewport = BaseMapCamera.Instance().GetComponent<Camera>().WorldToViewportPoint(position);
+			position = camera.ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, 0f));
+		}
+		arrowObject.transform.position = position;
+		arrowObject.SetActive(true);
+	}
 }
