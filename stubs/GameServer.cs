@@ -32,8 +32,15 @@ public class CollectVehicleResearchLogic
 
     public CollectVehicleResearchLogic(ResearchLabInstance lab) => m_lab = lab;
 
+    // The researched tank goes up a level in the player's inventory and the lab is emptied.
     public void Submit(Action callback = null)
     {
-        throw new NotImplementedException();
+        TankDefinition researched = m_lab.GetCurrentResearchTankDef();
+        foreach (TankDefinition tank in PlayerData.GetTankInventory().m_definitions)
+        {
+            if (tank.m_type == researched.m_type) tank.m_level++;
+        }
+        m_lab.CollectResearch();
+        callback?.Invoke();
     }
 }

@@ -13,6 +13,10 @@ public class BuildingDefinition
 	public string m_upgradeID = string.Empty;
 	// The most buildings of this kind at each base level, from level 1.
 	public int[] m_maxAtBaseLevel = new int[0];
+	// Mines only.
+	public float m_secondsToDetonate;
+	public float m_explosionRadius;
+	public float m_damage;
 
 	public eResourceType GetResourceType() { return m_resourceType; }
 }

@@ -14,6 +14,7 @@ public class BuildingInstance
 	public bool IsLocalPlayer() { return m_isLocalPlayer; }
 	public bool IsDamaged() { return m_damaged; }
 	public bool IsUpgrading() { return m_upgrading; }
+	public BuildingDefinition GetDefinition() { return BuildingStore.Instance().FindBuilding(m_defID); }
 
 	public void StartUpgrade()
 	{

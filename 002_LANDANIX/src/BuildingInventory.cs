@@ -1,9 +1,20 @@
-using System;
 using System.Collections.Generic;
 
 public class BuildingInventory
 {
 	public List<BuildingInstance> m_buildings = new List<BuildingInstance>();
 
-	public int GetNumBuildingsOfType(eBuildingType type, eResourceType resourceType, bool includeUpgrading) { throw new NotImplementedException(); }
+	public int GetNumBuildingsOfType(eBuildingType type, eResourceType resourceType, bool includeUpgrading)
+	{
+		int num = 0;
+		foreach (BuildingInstance building in m_buildings)
+		{
+			BuildingDefinition def = building.GetDefinition();
+			if (def.m_type == type && def.GetResourceType() == resourceType && (includeUpgrading || !building.IsUpgrading()))
+			{
+				++num;
+			}
+		}
+		return num;
+	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 public class BuildingStore
@@ -22,5 +21,8 @@ public class BuildingStore
 		return m_definitions.TryGetValue(defID, out def) ? def : null;
 	}
 
-	public int GetMaxBuildingsAtBaseLevel(int baseLevel, BuildingDefinition def) { throw new NotImplementedException(); }
+	public int GetMaxBuildingsAtBaseLevel(int baseLevel, BuildingDefinition def)
+	{
+		return def.m_maxAtBaseLevel[baseLevel - 1];
+	}
 }

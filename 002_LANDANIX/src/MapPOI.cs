@@ -1,5 +1,3 @@
-using System;
-
 public class MapPOI
 {
 	public enum eType
@@ -9,8 +7,10 @@ public class MapPOI
 		FACTORY
 	}
 
+	static readonly string[] g_prefabNames = { "Airport", "Harbour", "Factory" };
+
 	public eType m_type;
 
-	public static string GetPrefabName(eType type) { throw new NotImplementedException(); }
-	public string GetPrefabName() { throw new NotImplementedException(); }
+	public static string GetPrefabName(eType type) { return g_prefabNames[(int)type]; }
+	public string GetPrefabName() { return GetPrefabName(m_type); }
 }

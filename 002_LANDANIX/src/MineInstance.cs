@@ -1,8 +1,6 @@
-using System;
-
 public class MineInstance : BuildingInstance
 {
-	public float GetSecondsToDetonate() { throw new NotImplementedException(); }
-	public float GetExplosionRadius() { throw new NotImplementedException(); }
-	public float GetDamage() { throw new NotImplementedException(); }
+	public float GetSecondsToDetonate() { return GetDefinition().m_secondsToDetonate; }
+	public float GetExplosionRadius() { return GetDefinition().m_explosionRadius; }
+	public float GetDamage() { return GetDefinition().m_damage; }
 }

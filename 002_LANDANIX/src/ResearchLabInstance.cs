@@ -14,4 +14,23 @@ public class ResearchLabInstance : BuildingInstance
 	public bool IsReadyToCollect() { return IsBuilding() && GetResearchTimeRemaining() <= 0f; }
 	public float GetResearchTimeRemaining() { return IsBuilding() ? m_researchEndTime - ServerTime.GetCurrentTimeInSeconds() : 0f; }
 	public TankDefinition GetCurrentResearchTankDef() { return m_researchTank; }
+
+	public void StartResearch(TankDefinition tank, int seconds)
+	{
+		m_researchTank = tank;
+		m_researchEndTime = ServerTime.GetCurrentTimeInSeconds() + seconds;
+		Raise(researchStartedEvent);
+	}
+
+	public void FinishResearch()
+	{
+		m_researchEndTime = ServerTime.GetCurrentTimeInSeconds();
+		Raise(readyToCollectEvent);
+	}
+
+	public void CollectResearch()
+	{
+		m_researchTank = null;
+		Raise(researchCollectedEvent);
+	}
 }

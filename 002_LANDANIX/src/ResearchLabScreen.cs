@@ -1,7 +1,10 @@
-using System;
 using UnityEngine;
 
 public class ResearchLabScreen : MonoBehaviour
 {
-	public void ResetResearchLab() { throw new NotImplementedException(); }
+	// The screen opens on the list of tanks to research.
+	public void ResetResearchLab()
+	{
+		GetComponent<GOStateMachine>().SetState("SelectUnit");
+	}
 }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 
+// The context menu's buttons are children named after the items.
 public class ViewBaseScreen : MonoBehaviour
 {
 	[Flags]
@@ -17,5 +18,19 @@ public class ViewBaseScreen : MonoBehaviour
 		RepairOil = 128
 	}
 
-	public void ShowContextMenu(ContextMenuItems items) { throw new NotImplementedException(); }
+	public void ShowContextMenu(ContextMenuItems items)
+	{
+		foreach (ContextMenuItems item in Enum.GetValues(typeof(ContextMenuItems)))
+		{
+			if (item != ContextMenuItems.None)
+			{
+				GameObjectUtils.FindChildGameObject(transform, item.ToString()).SetActive((items & item) != 0);
+			}
+		}
+	}
+
+	void OnClearContextMenu()
+	{
+		ShowContextMenu(ContextMenuItems.None);
+	}
 }
