@@ -44,7 +44,8 @@ public class BuildingTests
         instance.m_defID = "b";
         GameObject go = TestScene.Make("Building", null, typeof(GOStateMachine), typeof(DraggableBuildingPlacer), typeof(BattleTarget), typeof(BuildingMapObject));
         Drag(go, false);
-        go.GetComponent<GOStateMachine>().m_states = Array.ConvertAll(States, s => TestScene.Make(s, go.transform));
+        go.GetComponent<GOStateMachine>().m_states = States;
+        Array.ForEach(States, s => TestScene.Make(s, go.transform));
         foreach (string path in children)
         {
             string[] names = path.Split('/');
@@ -60,7 +61,7 @@ public class BuildingTests
 
     static GameObject Child(GameObject go, string name) => GameObjectUtils.FindChildGameObject(go.transform, name);
 
-    static string State(GameObject go) => Array.Find(go.GetComponent<GOStateMachine>().m_states, s => s.activeSelf).name;
+    static string State(GameObject go) => Array.Find(States, s => go.transform.FindChild(s).gameObject.activeSelf);
 
     static (BattleTarget.Type, BattleTarget.eArmorType) Target(GameObject go)
     {
@@ -197,7 +198,7 @@ public class BuildingTests
         GameObject research = TestScene.Child(fe, "ResearchLab", "Research");
         Def(new BuildingDefinition { m_upgradeID = "lab2" });
         PlayerData.m_tankInventory = new TankInventory();
-        foreach (eTankType type in Enum.GetValues(typeof(eTankType))) PlayerData.m_tankInventory.m_definitions.Add(new TankDefinition { m_niceName = type.ToString(), m_type = type });
+        foreach (eTankType type in Enum.GetValues(typeof(eTankType))) PlayerData.m_tankInventory.m_definitions.Add(new TankDefinition { ID = "Tank01", m_niceName = type.ToString(), m_type = type });
         TankStore.Instance().m_maxLevels[eTankType.AntiAir] = 2;
         ResearchLabInstance lab = new ResearchLabInstance();
         GameObject go = Building(lab, typeof(ResearchLabMapObject), "BuildingTimeLabel", "ActionButton");
@@ -229,6 +230,7 @@ public class BuildingTests
         TestScene.Reset();
         TestScene.Make("Camera", null, typeof(BaseMapCamera)).GetComponent<BaseMapCamera>().m_zoom = 1f;
         GameObject poi = TestScene.Make("Poi", null, typeof(GOStateMachine));
+        poi.GetComponent<GOStateMachine>().m_states = new[] { "Active", "Damaged" };
         GameObject placeholder = TestScene.Make("Active", poi.transform);
         poi.AddComponent<PoiMapObject>();
         Transform collision = poi.transform.FindChild("Collision");
@@ -240,7 +242,7 @@ public class BuildingTests
         poi.GetComponent<PoiMapObject>().Init(new MapPOI { m_type = MapPOI.eType.AIRPORT });
         TestScene.Run(1);
         Transform active = poi.transform.FindChild("Active");
-        Assert.True(placeholder == null && active.gameObject.activeSelf);
+        Assert.True(placeholder == null && active.gameObject.activeSelf && collision.gameObject.activeSelf);
         Assert.Same(poi, active.GetComponent<AnimationEventSender>().m_root);
         poi.SendMessage("OnDestroyInBattle");
         Assert.True(poi.transform.FindChild("Damaged").gameObject.activeSelf && !active.gameObject.activeSelf);

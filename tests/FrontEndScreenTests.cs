@@ -155,7 +155,7 @@ public class FrontEndScreenTests
         screen.AddComponent<FEScreenTransition>();
         UIDataDictionary data = screen.AddComponent<UIDataDictionary>();
         GameObject[] states = System.Array.ConvertAll(new[] { "UnitUnlock", "Info", "Exit" }, name => TestScene.Make(name, screen.transform));
-        screen.AddComponent<GOStateMachine>().m_states = states;
+        screen.AddComponent<GOStateMachine>().m_states = new[] { "UnitUnlock", "Info", "Exit" };
         Transform node = TestScene.Make("CODE_UnitNode", screen.transform).transform;
         screen.AddComponent<UnitUnlockScreen>();
         fe.PushScreen("Base");

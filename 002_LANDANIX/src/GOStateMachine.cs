@@ -1,38 +1,25 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
 
-// States are GameObjects: m_states when set, otherwise the children.
+// States are the children named in m_states (all the children when it is empty), looked up by
+// name each time, so a state view replaced by another of the same name still works.
 public class GOStateMachine : MonoBehaviour
 {
-	public GameObject[] m_states;
+	public string[] m_states = new string[0];
 
 	public void SetState(string state)
 	{
-		foreach (GameObject stateObject in GetStates())
+		foreach (Transform child in transform)
 		{
-			stateObject.SetActive(stateObject.name == state);
+			if (m_states.Length == 0 || Array.IndexOf(m_states, child.name) >= 0)
+			{
+				child.gameObject.SetActive(child.name == state);
+			}
 		}
 	}
 
 	public void DisableAllStates()
 	{
 		SetState(null);
-	}
-
-	List<GameObject> GetStates()
-	{
-		List<GameObject> states = new List<GameObject>();
-		if (m_states != null && m_states.Length > 0)
-		{
-			states.AddRange(m_states);
-		}
-		else
-		{
-			foreach (Transform child in transform)
-			{
-				states.Add(child.gameObject);
-			}
-		}
-		return states;
 	}
 }
