@@ -154,8 +154,9 @@ public class FrontEndScreenTests
         screen.AddComponent<Animation>()["TransitionIn"].length = 0.5f;
         screen.AddComponent<FEScreenTransition>();
         UIDataDictionary data = screen.AddComponent<UIDataDictionary>();
-        GameObject[] states = System.Array.ConvertAll(new[] { "UnitUnlock", "Info", "Exit" }, name => TestScene.Make(name, screen.transform));
-        screen.AddComponent<GOStateMachine>().m_states = new[] { "UnitUnlock", "Info", "Exit" };
+        string[] names = { "UnitUnlock", "Info", "Exit" };
+        GameObject[] states = System.Array.ConvertAll(names, name => TestScene.Make(name, screen.transform));
+        screen.AddComponent<GOStateMachine>().m_states = names;
         Transform node = TestScene.Make("CODE_UnitNode", screen.transform).transform;
         screen.AddComponent<UnitUnlockScreen>();
         fe.PushScreen("Base");

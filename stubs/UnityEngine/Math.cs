@@ -204,7 +204,6 @@ public struct RaycastHit
 
 public static class Mathf
 {
-    public const float PI = 3.14159274f;
     public const float Rad2Deg = 57.29578f;
     public const float Deg2Rad = 0.0174532924f;
     public static float Abs(float f) => Math.Abs(f);

@@ -173,7 +173,6 @@ public class Behaviour : Component
     internal bool m_started;
 
     public bool enabled { get { return m_enabled; } set { if (m_enabled != value) { m_enabled = value; Refresh(); } } }
-    public bool isActiveAndEnabled => m_enabledSent;
 
     internal override void Refresh()
     {
