@@ -12,10 +12,12 @@ public class BuildingTests
     static readonly string[] Items = "Info Finish Reposition Upgrade Powerup UpgradeUnits RepairMetal RepairOil".Split(' ');
 
     // The base screen, pushed, with its context menu and a transition out.
-    static FEScreenManager Base(params string[] screens)
+    static FEScreenManager Base(params string[] screens) => Base(null, screens);
+
+    static FEScreenManager Base(Action<Transform> setup, params string[] screens)
     {
         TestScene.Reset();
-        FEScreenManager fe = TestScene.FrontEnd([.. screens, "ViewBase"]);
+        FEScreenManager fe = TestScene.FrontEnd(setup, [.. screens, "ViewBase"]);
         GameObject view = fe.FindScreen("ViewBase").gameObject;
         view.AddComponent<ViewBaseScreen>();
         view.AddComponent<Animation>()["TransitionOut"].length = 0.5f;
@@ -186,11 +188,8 @@ public class BuildingTests
     [Fact]
     public void ResearchLabOpensTheLabAndResearchesAndCollectsTanks()
     {
-        FEScreenManager fe = Base("UnitUnlock", "ResearchLab", "MessageDialog");
+        FEScreenManager fe = Base(ui => Array.ForEach(new[] { typeof(GOStateMachine), typeof(UIDataDictionary), typeof(UnitUnlockScreen) }, t => ui.FindChild("UnitUnlock").gameObject.AddComponent(t)), "UnitUnlock", "ResearchLab", "MessageDialog");
         GameObject unlock = fe.FindScreen("UnitUnlock").gameObject;
-        Array.ForEach(new[] { typeof(GOStateMachine), typeof(UIDataDictionary), typeof(UnitUnlockScreen) }, t => unlock.AddComponent(t));
-        unlock.SetActive(true);
-        unlock.SetActive(false);
         fe.FindScreen("MessageDialog").gameObject.AddComponent<MessageDialog>().GetComponent<FEScreen>().m_isOverlay = true;
         UILabel message = TestScene.Child(fe, "MessageDialog", "MessageLabel", typeof(UILabel)).GetComponent<UILabel>();
         fe.FindScreen("ResearchLab").gameObject.AddComponent<ResearchLabScreen>().gameObject.AddComponent<GOStateMachine>();
@@ -212,7 +211,8 @@ public class BuildingTests
         Assert.Equal("Building", State(go));
         Assert.Contains(Child(go, "BuildingTimeLabel").GetComponent<UILabel>().text, new[] { "1:30", "1:29" });
         Assert.Equal("Info Finish Reposition UpgradeUnits", Click(go));
-        lab.FinishResearch();
+        ServerTime.m_offset += 90;
+        TestScene.Run(1);
         Assert.Equal("Ready", State(go));
         go.SendMessage("OnClick");
         Assert.Equal("UnitUnlock", fe.GetCurrentScreen().name);

@@ -26,8 +26,11 @@ public static class TestScene
         return go;
     }
 
-    // A front end as a scene holds it: FEScreenManager and FEScreenManagerInput over inactive screens.
-    public static FEScreenManager FrontEnd(params string[] screens)
+    public static FEScreenManager FrontEnd(params string[] screens) => FrontEnd(null, screens);
+
+    // A front end as a scene holds it: FEScreenManager and FEScreenManagerInput over inactive screens,
+    // which setup may fill before the manager wakes.
+    public static FEScreenManager FrontEnd(Action<Transform> setup, params string[] screens)
     {
         GameObject ui = new GameObject("UI");
         ui.SetActive(false);
@@ -37,6 +40,7 @@ public static class TestScene
         {
             Make(name, ui.transform, typeof(FEScreen)).SetActive(false);
         }
+        setup?.Invoke(ui.transform);
         ui.SetActive(true);
         return manager;
     }

@@ -18,6 +18,9 @@ public class FEScreenManager : MonoBehaviour
 		foreach (FEScreen screen in gameObject.GetComponentsInChildren<FEScreen>(true))
 		{
 			m_screens[screen.name] = screen;
+			// Woken here so that Init can be called before a screen is first pushed; off until pushed.
+			screen.gameObject.SetActive(true);
+			screen.gameObject.SetActive(false);
 		}
 	}
 

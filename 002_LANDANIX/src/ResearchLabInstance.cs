@@ -10,27 +10,42 @@ public class ResearchLabInstance : BuildingInstance
 	public event Action<BuildingInstance> researchStartedEvent;
 	public event Action<BuildingInstance> researchCollectedEvent;
 
+	bool m_readyRaised;
+
 	public bool IsBuilding() { return m_researchTank != null; }
 	public bool IsReadyToCollect() { return IsBuilding() && GetResearchTimeRemaining() <= 0f; }
-	public float GetResearchTimeRemaining() { return IsBuilding() ? m_researchEndTime - ServerTime.GetCurrentTimeInSeconds() : 0f; }
 	public TankDefinition GetCurrentResearchTankDef() { return m_researchTank; }
+
+	// Raises readyToCollectEvent once, when the remaining time first reaches 0.
+	public float GetResearchTimeRemaining()
+	{
+		float remaining = IsBuilding() ? m_researchEndTime - ServerTime.GetCurrentTimeInSeconds() : 0f;
+		if (IsBuilding() && remaining <= 0f && !m_readyRaised)
+		{
+			m_readyRaised = true;
+			Raise(readyToCollectEvent);
+		}
+		return remaining;
+	}
 
 	public void StartResearch(TankDefinition tank, int seconds)
 	{
 		m_researchTank = tank;
 		m_researchEndTime = ServerTime.GetCurrentTimeInSeconds() + seconds;
+		m_readyRaised = false;
 		Raise(researchStartedEvent);
 	}
 
 	public void FinishResearch()
 	{
 		m_researchEndTime = ServerTime.GetCurrentTimeInSeconds();
-		Raise(readyToCollectEvent);
+		GetResearchTimeRemaining();
 	}
 
 	public void CollectResearch()
 	{
 		m_researchTank = null;
+		m_readyRaised = false;
 		Raise(researchCollectedEvent);
 	}
 }
