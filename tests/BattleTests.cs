@@ -51,11 +51,11 @@ public class BattleTests
         m.m_canDamageTargetFunc = t => t.name != "Shielded";
         m.FireInArc(10, -10);
 
-        TestScene.Run(50);
+        TestScene.Run(50, 0.02f);
         Near(new Vector3(6, 4.9f, 8), m.transform.position);
         Assert.InRange(m.transform.localScale.x, 1.097f, 1.099f);
 
-        TestScene.Run(60);
+        TestScene.Run(11);
         Assert.True(m == null);
         Assert.Equal(40, tank.m_health);
         Assert.Equal(76, near.m_health, 3);
@@ -88,9 +88,9 @@ public class BattleTests
         Health friend = Target("Friend", new Vector3(0, 1, 5), "Attacker");
         Missile m = Fire(new Vector3(0, 1, 0), tank.transform.position);
         m.FireInArc(0, 0);
-        TestScene.Run(24);
+        TestScene.Run(24, 0.02f);
         m.SendMessage("OnTriggerEnter", friend.GetComponent<Collider>());
-        TestScene.Run(22);
+        TestScene.Run(22, 0.02f);
         Assert.True(m.gameObject.activeSelf);
 
         m.SendMessage("OnTriggerEnter", tank.GetComponent<Collider>());

@@ -30,6 +30,11 @@ public class ProxyTests : System.IDisposable
         proxy.transform.rotation = Quaternion.Euler(0, 90, 0);
         TestScene.Run(1);
         Assert.Equal(Vector3.right, preview.localRotation * Vector3.forward);
+        proxy.transform.parent = TestScene.Make("Group").transform;
+        TestScene.Run(1);
+        proxy.transform.parent.position = new Vector3(0, 0, 4);
+        TestScene.Run(1);
+        Assert.Equal(new Vector3(10, 0, 9), preview.localPosition);
         preview.localPosition = new Vector3(1, 2, 3);
         TestScene.Run(1);
         Assert.Equal(new Vector3(1, 2, 3), proxy.transform.position);

@@ -41,9 +41,8 @@ public class ScreenTests
         Click(fe, "Shop", "InfoButton");
         Assert.True(fe.IsAtScreen("Popup"));
         Assert.True(fe.FindScreen("Shop").gameObject.activeSelf);
-        Input.PressMouseButton(0);
+        Input.AddTouch(new Touch { phase = TouchPhase.Began });
         TestScene.Run(1);
-        Input.ReleaseMouseButton(0);
         Assert.Equal("Shop", Current(fe));
         Assert.False(fe.FindScreen("Popup").gameObject.activeSelf);
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages, SendMessage, coroutines,
-// deferred Destroy and Instantiate. A host runs one frame with Engine.Frame(deltaTime).
+// deferred Destroy and Instantiate. A host runs one frame with Engine.Frame(deltaTime); as in
+// Unity, FixedUpdate runs before Update once for each whole Time.fixedDeltaTime passed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,8 +26,9 @@ public static class Engine
     static readonly List<Routine> s_routines = new List<Routine>();
     static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
     static int s_frame;
+    static float s_unstepped;
 
-    // Start (once), Update, FixedUpdate, then coroutine steps; Destroy takes effect at the end.
+    // Start (once), FixedUpdate per fixed step, Update, then coroutine steps; Destroy takes effect at the end.
     public static void Frame(float deltaTime)
     {
         s_frame++;
@@ -39,8 +41,11 @@ public static class Engine
             IEnumerator routine = Call(b, "Start") as IEnumerator;
             if (routine != null) StartCoroutine(b, routine, null);
         }
+        for (s_unstepped += deltaTime; s_unstepped >= Time.fixedDeltaTime; s_unstepped -= Time.fixedDeltaTime)
+        {
+            foreach (MonoBehaviour b in Behaviours()) if (b.m_enabledSent) Call(b, "FixedUpdate");
+        }
         foreach (MonoBehaviour b in Behaviours()) if (b.m_enabledSent) Call(b, "Update");
-        foreach (MonoBehaviour b in Behaviours()) if (b.m_enabledSent) Call(b, "FixedUpdate");
         foreach (Routine r in s_routines.ToArray())
         {
             if (r.m_frame < s_frame && Time.time >= r.m_wakeAt && s_routines.Contains(r)) Step(r);
@@ -57,6 +62,7 @@ public static class Engine
         foreach (GameObject go in s_objects.ToArray()) if (go.transform.parent == null) Destroy(go, true);
         s_routines.Clear();
         s_toDestroy.Clear();
+        s_unstepped = 0f;
         Time.Reset();
         Input.Reset();
         Gizmos.records.Clear();

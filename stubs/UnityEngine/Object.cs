@@ -202,9 +202,16 @@ public class Transform : Component, IEnumerable
     internal readonly List<Transform> m_children = new List<Transform>();
 
     public bool hasChanged { get; set; } = true;
-    public Vector3 localPosition { get { return m_position; } set { m_position = value; hasChanged = true; } }
-    public Quaternion localRotation { get { return m_rotation; } set { m_rotation = value; hasChanged = true; } }
-    public Vector3 localScale { get { return m_scale; } set { m_scale = value; hasChanged = true; } }
+    public Vector3 localPosition { get { return m_position; } set { m_position = value; MarkChanged(); } }
+    public Quaternion localRotation { get { return m_rotation; } set { m_rotation = value; MarkChanged(); } }
+    public Vector3 localScale { get { return m_scale; } set { m_scale = value; MarkChanged(); } }
+
+    // As in Unity, a move of a parent marks its whole subtree changed.
+    void MarkChanged()
+    {
+        hasChanged = true;
+        foreach (Transform child in m_children) child.MarkChanged();
+    }
 
     public Vector3 position
     {

@@ -24,7 +24,11 @@ public static class Time
         realtimeSinceStartup += delta;
     }
 
-    internal static void Reset() => time = deltaTime = realtimeSinceStartup = 0f;
+    internal static void Reset()
+    {
+        time = deltaTime = realtimeSinceStartup = 0f;
+        fixedDeltaTime = 0.02f;
+    }
 }
 
 public static class Screen
@@ -50,8 +54,9 @@ public static class Input
     public static Vector3 mousePosition { get; set; }
     public static int touchCount => s_touches.Count;
     public static Touch GetTouch(int index) => s_touches[index];
-    public static bool GetMouseButton(int button) => s_held.Contains(button);
-    public static bool GetMouseButtonDown(int button) => s_pressed.Contains(button);
+    // As on a phone, a touch is mouse button 0 too.
+    public static bool GetMouseButton(int button) => s_held.Contains(button) || (button == 0 && s_touches.Count > 0);
+    public static bool GetMouseButtonDown(int button) => s_pressed.Contains(button) || (button == 0 && s_touches.Count > 0);
     public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
 
     public static void PressMouseButton(int button) { s_held.Add(button); s_pressed.Add(button); }
