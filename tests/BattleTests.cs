@@ -70,13 +70,16 @@ public class BattleTests
         TestScene.Reset();
         Health heli = Target("Heli", new Vector3(0, 2, 0));
         heli.GetComponent<BoxCollider>().size = new Vector3(1, 5, 1);
+        Health tank = Target("Tank", Vector3.zero);
         Missile m = Fire(new Vector3(0, 5, 0), Vector3.zero);
+        m.SetDamageStats(new AmmoDefinition { m_damage = 40 }, 1.5f);
         m.gameObject.AddComponent<PooledGameObject>();
         m.Drop(-10, Vector3.zero);
         TestScene.Run(60);
         Assert.False(m == null || m.gameObject.activeSelf);
         Assert.Contains(m.gameObject, GameObjectPoolController.Instance().m_pool);
         Assert.Equal(40, heli.m_health);
+        Assert.Equal(100, tank.m_health);
         Near(new Vector3(0, 2, 0), GameObject.Find("Explosion(Clone)").transform.position);
     }
 

@@ -39,6 +39,8 @@ public class ServiceWidgetTests
         Assert.Equal(new[] { "gem_pack_1", "RealMoneySpent", 4.99f.ToString(), "4,99 EUR" }, new[] { c[4].parameters["ProductID"], c[5].args[0], c[5].parameters["Cost"], c[5].parameters["Price"] });
         tracker.LogPurchaseConfirmed("", "free");
         Assert.Equal(new object[] { null, 0f, 0f, "null", "0" }, new object[] { c[6].args[2], c[6].args[3], c[6].args[5], c[7].parameters["ProductID"], c[7].parameters["Cost"] });
+        tracker.LogPurchaseConfirmed("gem_pack_2", "¥1,200", 500, "shop");
+        Assert.Equal("1200", c[9].parameters["Cost"]);
     }
 
     static FEScreenManager GoogleScene(out GooglePlayServicesController gp)

@@ -12,6 +12,10 @@ public static class BattleUtils
 		{
 			Damage(hitObject, damage, canDamageTargetFunc, attacker, teamIndex);
 		}
+		if (ammo.m_splashRadius <= 0f)
+		{
+			return;
+		}
 		foreach (Collider collider in Physics.OverlapSphere(targetPos, ammo.m_splashRadius, targetMask))
 		{
 			if (collider.gameObject != hitObject)

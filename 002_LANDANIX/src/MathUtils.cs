@@ -3,15 +3,17 @@ using System.Text.RegularExpressions;
 
 public static class MathUtils
 {
-	// The first number in the text, with a point or a comma before its decimals: "$4.99" and
-	// "4,99 EUR" both give 4.99.
+	// The first number in the text, whole. Its last point or comma is the decimal point when one or
+	// two digits follow it; other separators are dropped: "$4.99" and "4,99 EUR" give 4.99,
+	// "$1,299.99" and "1.299,99 EUR" give 1299.99, "¥12,000" gives 12000.
 	public static float ExtractFloat(string text, float defaultValue)
 	{
-		Match match = Regex.Match(text ?? string.Empty, @"\d+([.,]\d+)?");
+		Match match = Regex.Match(text ?? string.Empty, @"\d+([.,]\d+)*");
 		if (!match.Success)
 		{
 			return defaultValue;
 		}
-		return float.Parse(match.Value.Replace(',', '.'), CultureInfo.InvariantCulture);
+		string number = Regex.Replace(match.Value, @"[.,](?!\d{1,2}$)", string.Empty);
+		return float.Parse(number.Replace(',', '.'), CultureInfo.InvariantCulture);
 	}
 }
