@@ -14,19 +14,24 @@ public class ResearchLabInstance : BuildingInstance
 
 	public bool IsBuilding() { return m_researchTank != null; }
 	public bool IsReadyToCollect() { return IsBuilding() && GetResearchTimeRemaining() <= 0f; }
-	public TankDefinition GetCurrentResearchTankDef() { return m_researchTank; }
 
 	// Raises readyToCollectEvent once, when the remaining time first reaches 0.
 	public float GetResearchTimeRemaining()
 	{
-		float remaining = IsBuilding() ? m_researchEndTime - ServerTime.GetCurrentTimeInSeconds() : 0f;
-		if (IsBuilding() && remaining <= 0f && !m_readyRaised)
+		if (!IsBuilding())
+		{
+			return 0f;
+		}
+		float remaining = m_researchEndTime - ServerTime.GetCurrentTimeInSeconds();
+		if (remaining <= 0f && !m_readyRaised)
 		{
 			m_readyRaised = true;
 			Raise(readyToCollectEvent);
 		}
 		return remaining;
 	}
+
+	public TankDefinition GetCurrentResearchTankDef() { return m_researchTank; }
 
 	public void StartResearch(TankDefinition tank, int seconds)
 	{
