@@ -114,7 +114,6 @@ public class MapAiPathTests
             tile.Ways[w] = map.Ways[w];
             map.Ways[w].nodes.ForEach(n => tile.Nodes[n] = map.Nodes[n]);
         }
-        gen.SetVectorData(new PoiVectors());
         gen.BuildWays(tiles.ToList(), Bounds);
         TestScene.Run(1);
         Assert.Equal(4, gen.gameObject.GetComponentsInChildren<NavPoint>().Single(p => p.name == "3").connections.Length);

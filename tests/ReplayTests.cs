@@ -53,7 +53,7 @@ public class ReplayTests
         rm.RecordEvent(times[0], a, "Fire", new List<object> { 1, 2.5f, true, "x", new Vector3(4, 5, 6) });
         rm.RecordEvent(times[1], c, "Stop", null);
         rm.RecordEvent(times[2], null, "AerialInterceptMissile", new List<object> { 0 });
-        rm.RecordEvent(times[3], a, "Fire", new List<object> { 7 });
+        rm.RecordEvent(times[3], a, "Fire", new List<object> { 7, null });
         return rs.Save();
     }
 
@@ -80,15 +80,16 @@ public class ReplayTests
         ps.Update(1f);
         Assert.Equal(new object[] { "A Fire", 1, 2.5f, true, "x", new Vector3(4, 5, 6), "B Stop 0" }, ReplayProbe.g_log);
         ps.Update(3f);
-        Assert.Equal(new object[] { "A Fire", 7 }, ReplayProbe.g_log.GetRange(7, 2));
-        Assert.Equal(9, ReplayProbe.g_log.Count);
+        Assert.Equal(new object[] { "A Fire", 7, "" }, ReplayProbe.g_log.GetRange(7, 3));
+        Assert.Equal(10, ReplayProbe.g_log.Count);
     }
 
     [Fact]
     public void LoadRefusesOldNewerAndHackedData()
     {
         TestScene.Reset();
-        byte[] raw = ZlibStream.UncompressBuffer(Record(1f, 2f, 3f, 3f));
+        byte[] saved = Record(1f, 2f, 3f, 3f), raw = ZlibStream.UncompressBuffer(saved);
+        Assert.Equal(ZlibStream.CompressBuffer(raw), saved);
         PlaybackStream ps = new PlaybackStream();
         raw[0] = 7;
         Assert.Equal(PlaybackStream.eLoadResult.OLD_VERSION, ps.Load(ZlibStream.CompressBuffer(raw)));

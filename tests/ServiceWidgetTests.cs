@@ -22,6 +22,8 @@ public class ServiceWidgetTests
         tracker.NewInstall("ref");
         TestScene.Run(2);
         Assert.Null(tracker.GetComponent<R2Analytics>());
+        tracker.StartSession();
+        tracker.LogPurchaseConfirmed("gem_pack_1", "$4.99");
         new GameObject("Settings").AddComponent<R2Settings>().m_appUid = "app";
         TestScene.Run(2);
         var c = tracker.GetComponent<R2Analytics>().calls;

@@ -121,7 +121,10 @@ public class AnalyticsTracker : MonoBehaviour
 
 	public void StartSession()
 	{
-		m_anaytics.session("Started", m_platformId, R2Settings.Instance().AppUid(), BuildSettings.GameVersion, GetDeviceDesc(), "", GetParamsDictionary());
+		if (m_anaytics)
+		{
+			m_anaytics.session("Started", m_platformId, R2Settings.Instance().AppUid(), BuildSettings.GameVersion, GetDeviceDesc(), "", GetParamsDictionary());
+		}
 	}
 	
 	
@@ -161,6 +164,11 @@ public class AnalyticsTracker : MonoBehaviour
 	/// </summary>
 	public void LogPurchase(string action, string productID, string price, int gemsPurchased = 0, string source = null, Dictionary<string, string> parameters = null)
 	{
+		if (!m_anaytics)
+		{
+			return;
+		}
+
 		if (parameters == null)
 		{
 			parameters = GetParamsDictionary();

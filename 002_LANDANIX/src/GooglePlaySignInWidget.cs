@@ -85,8 +85,8 @@ class GooglePlaySignInWidget : MonoBehaviour
 	
 	private void OnSyncWithGoogleCloudComplete( bool success, Hashtable data  )
 	{
-		// A failed sync, or a result without both dbid and hash, goes straight on to the synced
-		// message and account link.
+		// A successful sync without both dbid and hash (no cloud save yet) goes straight on to the
+		// synced message and account link. A failed sync shows neither.
 		if ( success && data.ContainsKey( "dbid" ) && data.ContainsKey( "hash" ) )
 		{
 			string gcsDbId = data[ "dbid" ] as string;
@@ -109,7 +109,7 @@ class GooglePlaySignInWidget : MonoBehaviour
 				OnGoogleSyncSuccess();
 			}
 		}
-		else
+		else if ( success )
 		{
 			OnGoogleSyncSuccess();
 		}

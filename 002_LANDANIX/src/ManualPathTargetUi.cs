@@ -292,8 +292,7 @@ public class ManualPathTargetUi : MonoBehaviour
 
   public void ShowAirstrikeMarker()
   {
-    // This is cleared only by the "TriggerAirstrike" animation event. CancelAirstrikeMarker does
-    // not reset it.
+    // This is cleared by the "TriggerAirstrike" animation event, or by CancelAirstrikeMarker.
     m_waitForAnim = true;
     m_airstrikeConfirm.SetActive(true);
 
@@ -306,6 +305,7 @@ public class ManualPathTargetUi : MonoBehaviour
 
   public void CancelAirstrikeMarker()
   {
+    m_waitForAnim = false;
     m_airstrikeConfirm.SetActive(false);
   }
 

@@ -680,7 +680,7 @@ public class MapAiPathGenerator : MonoBehaviour
 			return pointDictionary[node];
 
 		Vector3 pos = GetNodePos( node );
-		bool insidePlayArea = m_poiVectors.IsNodeInsidePlayArea(node);
+		bool insidePlayArea = m_poiVectors != null && m_poiVectors.IsNodeInsidePlayArea(node);
 
 		NavPoint point = NavPointManager.Instance().CreateNavPoint(node.ToString());
 		point.transform.parent = transform;
@@ -726,7 +726,7 @@ public class MapAiPathGenerator : MonoBehaviour
 
 				NavPointManager.Connection connection = NavPointManager.Instance().Connect(point, nextPoint, streetName);
 
-				if (m_poiVectors.AreClosestToCentre (nodeIndex, nextNodeIndex)) 
+				if (m_poiVectors != null && m_poiVectors.AreClosestToCentre (nodeIndex, nextNodeIndex)) 
 					NavPointManager.Instance ().SetIsClosestToCentre (connection);
 
 				// Ends that land on the same world position are flagged as a bad connection for

@@ -70,10 +70,11 @@ public class PoiMapObject : MonoBehaviour
 		if (original != null)
 		{
 			GameObject go = (GameObject)Instantiate(original);
-			foreach (Transform child in go.transform)
+			while (go.transform.childCount > 0)
 			{
 				// Each child of the loaded prefab replaces the same-named child here. The
 				// temporary copy is then destroyed.
+				Transform child = go.transform.GetChild(0);
 				GameObjectUtils.MoveAndReplaceChildGameObjects(transform, child.name, child);
 			}
 			Destroy(go);

@@ -95,6 +95,8 @@ public class ProxyResource : MonoBehaviour
       {
         if (Application.isPlaying)
         {
+          // Detached now, since Destroy waits for the frame's end and the parent counts its children.
+          m_instance.transform.parent = null;
           Destroy(m_instance);
         }
         else

@@ -86,7 +86,7 @@ public class RecordStream : ReplayStream
                 bw.Write(m_baseData.GetSkin());
             }
 
-            return ms.GetBuffer();
+            return ms.ToArray();
         }
     }
 

@@ -55,6 +55,7 @@ public abstract class ReplayStream
                 if (m_params[i] == null)
                 {
                     Debug.LogError("NULL PARAM: " + i + " on message: " + m_message);
+                    m_params[i] = string.Empty;
                 }
                 int id = ReplayManager.Instance().ParamSerialiser.GetTypeID(m_params[i].GetType());
                 bw.Write((byte)id);

@@ -175,6 +175,7 @@ public class TutorialMessageScreen : MonoBehaviour
 			m_autoSkipTime -= num;
 			if (m_autoSkipTime <= 0f)
 			{
+				m_exitRequested = true;
 				Exit();
 				return;
 			}

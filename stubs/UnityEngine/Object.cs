@@ -254,7 +254,11 @@ public class Transform : Component, IEnumerable
     public int childCount => m_children.Count;
     public Transform GetChild(int index) => m_children[index];
     public Transform FindChild(string name) => m_children.Find(c => c.name == name);
-    public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
+    // As in Unity, children are walked by index, so a child moved away during the walk shifts the rest.
+    public IEnumerator GetEnumerator()
+    {
+        for (int i = 0; i < m_children.Count; i++) yield return m_children[i];
+    }
 
     public Vector3 TransformPoint(Vector3 p)
     {
