@@ -11,7 +11,7 @@ public class DD_SetLabel : MonoBehaviour
 
     void OnDataDictionaryUpdated(UIDataDictionary dictionary)
     {
-        UILabel label = gameObject.GetComponent<UILabel>() as UILabel;
+        UILabel label = gameObject.GetComponent<UILabel>();
         label.text = (string)dictionary.Get(m_dataID, string.Empty);
     }
 }

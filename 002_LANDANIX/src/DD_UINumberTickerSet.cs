@@ -15,7 +15,7 @@ public class DD_UINumberTickerSet : MonoBehaviour
 
     private void Awake()
     {
-        m_ticker = gameObject.GetComponent<UILabelNumberTicker>() as UILabelNumberTicker;
+        m_ticker = gameObject.GetComponent<UILabelNumberTicker>();
     }
 
     void OnEnable()

@@ -13,7 +13,7 @@ public class DD_UINumberTickerSub : MonoBehaviour
 
     private void Awake()
     {
-        m_ticker = gameObject.GetComponent<UILabelNumberTicker>() as UILabelNumberTicker;
+        m_ticker = gameObject.GetComponent<UILabelNumberTicker>();
     }
 
     void OnDataDictionaryUpdated(UIDataDictionary dictionary)

@@ -46,7 +46,7 @@ public class ManualPathTargetUi : MonoBehaviour
     if (m_locationMarker == null)
     {
       // Load assets /////////////////////////
-      m_locationMarker = Instantiate((GameObject)Resources.Load("UI/LocationMarker")) as GameObject;
+      m_locationMarker = Instantiate((GameObject)Resources.Load("UI/LocationMarker"));
       m_locationMarkerModel = m_locationMarker.transform.FindChild("LocationMarker").gameObject;
 
       // Setup hold position button ////////////////////////
@@ -65,10 +65,10 @@ public class ManualPathTargetUi : MonoBehaviour
       releaseMessage.functionName = "OnReleaseHoldPosition";
       releaseMessage.trigger = UIButtonMessage.Trigger.OnRelease;
 
-      m_targetMarker = Instantiate((GameObject)Resources.Load("UI/TargetReticule")) as GameObject;
+      m_targetMarker = Instantiate((GameObject)Resources.Load("UI/TargetReticule"));
       // The same prefab is loaded twice, once for confirmed targets and once for the hover
       // highlight, so both can animate together.
-      m_targetHighlight = Instantiate((GameObject)Resources.Load("UI/TargetReticule")) as GameObject;
+      m_targetHighlight = Instantiate((GameObject)Resources.Load("UI/TargetReticule"));
       m_airstrikeConfirm = Instantiate(Resources.Load("UI/ConfirmAirstrike")) as GameObject;
       m_airstrikeAnim = m_airstrikeConfirm.GetComponentInChildren<Animation>();
       AnimationEventSender animEventSender = m_airstrikeConfirm.GetComponent<AnimationEventSender>();

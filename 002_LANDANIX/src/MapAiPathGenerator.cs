@@ -591,7 +591,7 @@ public class MapAiPathGenerator : MonoBehaviour
 
 		GameObject spawnerGo;
 		if( m_spawnerPrefab )
-			spawnerGo = GameObject.Instantiate(m_spawnerPrefab) as GameObject;			
+			spawnerGo = GameObject.Instantiate(m_spawnerPrefab);			
 		else
 		{
 			spawnerGo = GameObject.CreatePrimitive (PrimitiveType.Cube);

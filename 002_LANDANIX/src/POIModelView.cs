@@ -13,7 +13,7 @@ public class POIModelView : MonoBehaviour
 		}
 		
 		GameObject prefab = Resources.Load("Buildings/POI_Bases/"+MapPOI.GetPrefabName(type)) as GameObject;
-		m_building = GameObject.Instantiate(prefab) as GameObject;
+		m_building = GameObject.Instantiate(prefab);
 
 		m_building.transform.parent = transform;
 		m_building.transform.localScale = Vector3.one;

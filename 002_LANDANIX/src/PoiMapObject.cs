@@ -69,7 +69,7 @@ public class PoiMapObject : MonoBehaviour
 		GameObject original = Resources.Load("Buildings/POI_Bases/" + m_poi.GetPrefabName()) as GameObject;
 		if (original != null)
 		{
-			GameObject go = (GameObject)Instantiate(original);
+			GameObject go = Instantiate(original);
 			while (go.transform.childCount > 0)
 			{
 				// Each child of the loaded prefab replaces the same-named child here. The

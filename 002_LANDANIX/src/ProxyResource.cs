@@ -113,7 +113,7 @@ public class ProxyResource : MonoBehaviour
     DestroyInstance();
 
     // Get the new prefab
-    var prefab = (Resources.Load(m_prefabName)) as GameObject;
+    var prefab = Resources.Load(m_prefabName) as GameObject;
     // An unknown or empty name leaves no instance.
     if (prefab == null)
     {

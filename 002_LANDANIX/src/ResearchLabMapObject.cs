@@ -95,11 +95,11 @@ public class ResearchLabMapObject : MonoBehaviour
 	void Update()
 	{
 		// Negative remaining time is shown as 0.
-		int researchSecondsLeft = (int)(Mathf.Max(0, m_labInstance.GetResearchTimeRemaining()));
+		int researchSecondsLeft = (int)Mathf.Max(0, m_labInstance.GetResearchTimeRemaining());
 		// The label is only rewritten when the whole second changes.
 		if (researchSecondsLeft != m_lastBuildingTime)
 		{
-			m_buildingTimeLabel.text = (TimeString.FormatSecondsAsTime(researchSecondsLeft));
+			m_buildingTimeLabel.text = TimeString.FormatSecondsAsTime(researchSecondsLeft);
 			m_lastBuildingTime = researchSecondsLeft;
 		}
 	}

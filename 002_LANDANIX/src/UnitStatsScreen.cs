@@ -94,7 +94,7 @@ public class UnitStatsScreen : MonoBehaviour
 		}
 		else
 		{
-			m_vehicle = UnityEngine.Object.Instantiate(gameObject) as GameObject;
+			m_vehicle = UnityEngine.Object.Instantiate(gameObject);
 			m_vehicle.transform.parent = m_vehicleNode;
 			// The local transform is reset so the model sits at the node's origin whatever the
 			// prefab's own transform is.

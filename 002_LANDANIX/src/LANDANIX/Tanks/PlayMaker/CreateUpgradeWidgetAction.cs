@@ -36,7 +36,7 @@ namespace LANDANIX.Tanks.PlayMaker
 
 			Transform upgradingView = GameObjectUtils.FindChildTransform(this.Owner.transform, "VIEW_Upgrading");
 
-			GameObject constructionWidget = GameObjectUtils.InstanitateUnderParent(upgradingView, upgradeWidgetPrefab) as GameObject;
+			GameObject constructionWidget = GameObjectUtils.InstanitateUnderParent(upgradingView, upgradeWidgetPrefab);
 
 			// hack to ensure widget is completely created before move
 			// this stops the animation controller from being tracked to null
