@@ -148,7 +148,7 @@ public class Missile : MonoBehaviour
       foreach (Collider collider in colliders)
       {
         // Check if this target can be damaged, if we have a check
-        bool canDamageTarget = m_canDamageTargetFunc == null || m_canDamageTargetFunc(collider.GetComponent<BattleTarget>()); ;
+        bool canDamageTarget = m_canDamageTargetFunc == null || m_canDamageTargetFunc(collider.GetComponent<BattleTarget>());
         if (canDamageTarget)
         {
           hitObject = collider.gameObject;

@@ -66,7 +66,7 @@ public class PlaybackStream : ReplayStream
                 m_ver = br.ReadByte();
                 if (m_ver != NON_DATA_VERSIONS)
                 {
-                    if (NON_DATA_VERSIONS == NON_DATA_VERSIONS && m_ver >= 8 && m_ver < NON_DATA_VERSIONS)
+                    if (m_ver >= 8 && m_ver < NON_DATA_VERSIONS)
                     {
                         // Support non-data importable versions
                     }

@@ -42,13 +42,13 @@ public class TutorialMessageScreen : MonoBehaviour
 
 	private void Awake()
 	{
-		m_gameobjects[0] = GameObjectUtils.FindChildGameObject(base.transform, "TopLeft");
-		m_gameobjects[1] = GameObjectUtils.FindChildGameObject(base.transform, "TopRight");
-		m_gameobjects[2] = GameObjectUtils.FindChildGameObject(base.transform, "BottomLeft");
-		m_gameobjects[3] = GameObjectUtils.FindChildGameObject(base.transform, "BottomRight");
-		m_closeButton = GameObjectUtils.FindChildGameObject(base.transform, "Button");
-		m_arrowObject = GameObjectUtils.FindChildGameObject(base.transform, "TutorialArrow");
-		m_screen = base.gameObject.GetComponent<FEScreen>();
+		m_gameobjects[0] = GameObjectUtils.FindChildGameObject(transform, "TopLeft");
+		m_gameobjects[1] = GameObjectUtils.FindChildGameObject(transform, "TopRight");
+		m_gameobjects[2] = GameObjectUtils.FindChildGameObject(transform, "BottomLeft");
+		m_gameobjects[3] = GameObjectUtils.FindChildGameObject(transform, "BottomRight");
+		m_closeButton = GameObjectUtils.FindChildGameObject(transform, "Button");
+		m_arrowObject = GameObjectUtils.FindChildGameObject(transform, "TutorialArrow");
+		m_screen = gameObject.GetComponent<FEScreen>();
 		m_labels[0] = GameObjectUtils.GetComponentInChildren<UILabel>(m_gameobjects[0], true);
 		m_labels[1] = GameObjectUtils.GetComponentInChildren<UILabel>(m_gameobjects[1], true);
 		m_labels[2] = GameObjectUtils.GetComponentInChildren<UILabel>(m_gameobjects[2], true);
@@ -66,8 +66,8 @@ public class TutorialMessageScreen : MonoBehaviour
 		{
 			FEScreenManager.Instance().AddScreenLayer("TutorialOverlay");
 		}
-		TutorialMessageScreen component = FEScreenManager.Instance().FindScreen("TutorialOverlay").GetComponent<TutorialMessageScreen>();
-		component.Init(message, time, autoSkipTime, align, arrow, isReminder, persistWhileAtScreen);
+		TutorialMessageScreen messageScreen = FEScreenManager.Instance().FindScreen("TutorialOverlay").GetComponent<TutorialMessageScreen>();
+		messageScreen.Init(message, time, autoSkipTime, align, arrow, isReminder, persistWhileAtScreen);
 	}
 
 	public void Init(string message, float time, float autoSkipTime, TutorialMessage.eAlign align, TutorialArrow arrow, bool isReminder, string persistWhileAtScreen = null)
@@ -117,7 +117,7 @@ public class TutorialMessageScreen : MonoBehaviour
 		// Update does not run while the object is inactive, so in that case the exit is attempted
 		// here straight away.
 		m_exitRequested = true;
-		if (!base.gameObject.activeSelf)
+		if (!gameObject.activeSelf)
 		{
 			Exit();
 		}
@@ -125,7 +125,7 @@ public class TutorialMessageScreen : MonoBehaviour
 
 	public bool IsPersistant()
 	{
-		return base.gameObject.activeSelf && !string.IsNullOrEmpty(m_persistWhileAtScreen);
+		return gameObject.activeSelf && !string.IsNullOrEmpty(m_persistWhileAtScreen);
 	}
 
 	public void HideArrow()
@@ -140,10 +140,9 @@ public class TutorialMessageScreen : MonoBehaviour
 
 	private void HideAll()
 	{
-		GameObject[] gameobjects = m_gameobjects;
-		foreach (GameObject gameObject in gameobjects)
+		foreach (GameObject panel in m_gameobjects)
 		{
-			gameObject.SetActive(false);
+			panel.SetActive(false);
 		}
 		HideArrow();
 		// Clearing this lets a later exit request go ahead after the screen is reused.
@@ -166,13 +165,13 @@ public class TutorialMessageScreen : MonoBehaviour
 		}
 		// Real time is used so the timers keep running when Time.timeScale is zero.
 		float realtimeSinceStartup = Time.realtimeSinceStartup;
-		float num = realtimeSinceStartup - m_timeAtLastFrame;
+		float elapsed = realtimeSinceStartup - m_timeAtLastFrame;
 		m_timeAtLastFrame = realtimeSinceStartup;
 		// A value of zero or less disables auto-close. For example, 3 closes the overlay after
 		// about 3 real seconds.
 		if (m_autoSkipTime > 0f)
 		{
-			m_autoSkipTime -= num;
+			m_autoSkipTime -= elapsed;
 			if (m_autoSkipTime <= 0f)
 			{
 				m_exitRequested = true;
@@ -184,14 +183,14 @@ public class TutorialMessageScreen : MonoBehaviour
 		// only to the arrow's target, or to a null root if there is no arrow.
 		if (m_timeBeforeSkipAllowed > 0f)
 		{
-			m_timeBeforeSkipAllowed -= num;
+			m_timeBeforeSkipAllowed -= elapsed;
 			if (m_timeBeforeSkipAllowed <= 0f)
 			{
 				m_closeButton.SetActive(false);
 				m_screen.m_externalInputReceivers = new FEScreen.ExternalInputReceiver[1];
 				m_screen.m_externalInputReceivers[0] = new FEScreen.ExternalInputReceiver();
 				m_screen.m_externalInputReceivers[0].m_roots = new Transform[1];
-				m_screen.m_externalInputReceivers[0].m_roots[0] = ((!(m_tutorialArrow != null)) ? null : m_tutorialArrow.GetTarget());
+				m_screen.m_externalInputReceivers[0].m_roots[0] = (m_tutorialArrow != null) ? m_tutorialArrow.GetTarget() : null;
 				if (m_tutorialArrow != null)
 				{
 					if (m_tutorialArrow.GetTargetType() == TutorialArrow.eType.BATTLE_UI || m_tutorialArrow.GetTargetType() == TutorialArrow.eType.FARMING_UI)
@@ -260,8 +259,8 @@ public class TutorialMessageScreen : MonoBehaviour
 			{
 				// The int overload of Random.Range excludes the upper bound, so the index is
 				// always valid.
-				int num = Random.Range(0, m_randomAudioClipIDs.Length);
-				trackID = m_randomAudioClipIDs[num];
+				int index = Random.Range(0, m_randomAudioClipIDs.Length);
+				trackID = m_randomAudioClipIDs[index];
 			}
 			if (trackID != null)
 			{

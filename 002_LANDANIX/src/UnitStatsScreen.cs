@@ -37,8 +37,7 @@ public class UnitStatsScreen : MonoBehaviour
 
 	private void Awake()
 	{
-		StatBar[] statBars = m_statBars;
-		foreach (StatBar statBar in statBars)
+		foreach (StatBar statBar in m_statBars)
 		{
 			foreach (TankStore.UiStatType stat in statBar.m_stats)
 			{
@@ -48,18 +47,17 @@ public class UnitStatsScreen : MonoBehaviour
 			statBar.m_nameLabel = GameObjectUtils.GetChildComponent<UILabel>(statBar.m_gameObject.transform, "CODE_PropertyName");
 			statBar.m_slider = GameObjectUtils.GetChildComponent<UISlider>(statBar.m_gameObject.transform, "NewAmount");
 		}
-		m_vehicleNode = GameObjectUtils.FindChildTransform(base.transform, "Vehicles");
-		m_tankDetailsLabel = GameObjectUtils.GetChildComponent<UILabel>(base.transform, "TankDetailsLabel");
+		m_vehicleNode = GameObjectUtils.FindChildTransform(transform, "Vehicles");
+		m_tankDetailsLabel = GameObjectUtils.GetChildComponent<UILabel>(transform, "TankDetailsLabel");
 	}
 
 	public void SetTank(TankDefinition activeTank)
 	{
 		List<TankStore.UiStatType> activeStatTypes = TankStore.GetUnitStatTypes(activeTank.m_type);
-		StatBar[] statBars = m_statBars;
-		foreach (StatBar bar in statBars)
+		foreach (StatBar bar in m_statBars)
 		{
 			// A bar is shown only if at least one of its stats applies to this unit type.
-			bar.m_gameObject.SetActive(bar.m_stats.Exists((TankStore.UiStatType a) => activeStatTypes.Contains(a)));
+			bar.m_gameObject.SetActive(bar.m_stats.Exists(stat => activeStatTypes.Contains(stat)));
 		}
 		foreach (TankStore.UiStatType statType in activeStatTypes)
 		{
@@ -85,16 +83,16 @@ public class UnitStatsScreen : MonoBehaviour
 		// The old model is destroyed first so that only one model sits under the node.
 		if (m_vehicle != null)
 		{
-			UnityEngine.Object.Destroy(m_vehicle);
+			Destroy(m_vehicle);
 		}
-		GameObject gameObject = Resources.Load("Frontend/Vehicles/" + activeTank.ID) as GameObject;
-		if (gameObject == null)
+		GameObject prefab = Resources.Load("Frontend/Vehicles/" + activeTank.ID) as GameObject;
+		if (prefab == null)
 		{
 			Debug.LogError("Unable to find frontend vehicle for " + activeTank.ID);
 		}
 		else
 		{
-			m_vehicle = UnityEngine.Object.Instantiate(gameObject);
+			m_vehicle = Instantiate(prefab);
 			m_vehicle.transform.parent = m_vehicleNode;
 			// The local transform is reset so the model sits at the node's origin whatever the
 			// prefab's own transform is.

@@ -23,19 +23,19 @@ public class UnitUnlockScreen : MonoBehaviour
 
 	private void Awake()
 	{
-		m_unitNode = GameObjectUtils.FindChildTransform(base.transform, "CODE_UnitNode");
-		m_stateMachine = base.gameObject.GetComponent<GOStateMachine>();
+		m_unitNode = GameObjectUtils.FindChildTransform(transform, "CODE_UnitNode");
+		m_stateMachine = gameObject.GetComponent<GOStateMachine>();
 	}
 
 	public void Init(TankDefinition definition)
 	{
-		UIDataDictionary component = base.gameObject.GetComponent<UIDataDictionary>();
-		component.Set("unit_name", definition.m_niceName);
-		component.Set("unit_info", Localization.Get("TEXT_UnitFlavourTextShort_" + definition.m_type));
-		component.UpdateWidgets();
+		UIDataDictionary dictionary = gameObject.GetComponent<UIDataDictionary>();
+		dictionary.Set("unit_name", definition.m_niceName);
+		dictionary.Set("unit_info", Localization.Get("TEXT_UnitFlavourTextShort_" + definition.m_type));
+		dictionary.UpdateWidgets();
 		if (m_unitModel != null)
 		{
-			Object.Destroy(m_unitModel);
+			Destroy(m_unitModel);
 		}
 		m_unitModel = GameObjectUtils.InstanitateUnderParent(m_unitNode, "Frontend/Vehicles/" + definition.ID);
 		// All states stay off until the transition finishes, and then "UnitUnlock" starts.
@@ -59,7 +59,7 @@ public class UnitUnlockScreen : MonoBehaviour
 		{
 			m_stateMachine.SetState("Exit");
 			m_state = eState.EXITING;
-			FEScreenManager.Instance().PopScreen(base.name);
+			FEScreenManager.Instance().PopScreen(name);
 		}
 	}
 }
