@@ -6,15 +6,15 @@ public class BuildingInventory
 
 	public int GetNumBuildingsOfType(eBuildingType type, eResourceType resourceType, bool includeUpgrading)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (BuildingInstance building in m_buildings)
 		{
 			BuildingDefinition def = building.GetDefinition();
 			if (def.m_type == type && def.GetResourceType() == resourceType && (includeUpgrading || !building.IsUpgrading()))
 			{
-				++num;
+				++count;
 			}
 		}
-		return num;
+		return count;
 	}
 }

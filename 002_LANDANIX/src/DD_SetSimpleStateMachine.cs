@@ -11,7 +11,7 @@ public class DD_SetSimpleStateMachine : MonoBehaviour
 
     void OnDataDictionaryUpdated(UIDataDictionary dictionary)
     {
-        SimpleStateMachine label = gameObject.GetComponent<SimpleStateMachine>();
-        label.SetState((string)dictionary.Get(m_dataID, string.Empty));
+        SimpleStateMachine stateMachine = gameObject.GetComponent<SimpleStateMachine>();
+        stateMachine.SetState((string)dictionary.Get(m_dataID, string.Empty));
     }
 }

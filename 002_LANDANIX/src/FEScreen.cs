@@ -110,11 +110,11 @@ public class FEScreen : MonoBehaviour
 
     public void TransitionAwayFromScreen()
     {
-        foreach (FEScreen a in m_layers)
+        foreach (FEScreen layer in m_layers)
         {
-            if (a != this)
+            if (layer != this)
             {
-                a.TransitionAwayFromScreenSelf();
+                layer.TransitionAwayFromScreenSelf();
             }
         }
         TransitionAwayFromScreenSelf();

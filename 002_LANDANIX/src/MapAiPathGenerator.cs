@@ -472,14 +472,14 @@ public class MapAiPathGenerator : MonoBehaviour
 		for( int i = 0 ; i < numberOfPoints ; i++ )
 		{
 			// The two neighbours wrap around the sorted list, so the first point's "before" is the
-			// last point. With one point, before, after and next are the same point and its
+			// last point. With one point, before, current and next are the same point and its
 			// angleToNext is 0.
 			NavPoint before = spawnPoints[(i + numberOfPoints - 1) % numberOfPoints];
-			NavPoint after = spawnPoints[i];
+			NavPoint current = spawnPoints[i];
 			NavPoint next = spawnPoints[(i + 1) % numberOfPoints];
 			// angleToNext is the total gap to both angular neighbours. For angles -170, 10 and
 			// 100, the point at 10 gets 180 + 90 = 270.
-			after.angleToNext = Mathf.Abs(Mathf.DeltaAngle(before.angle, after.angle)) + Mathf.Abs(Mathf.DeltaAngle(after.angle, next.angle));
+			current.angleToNext = Mathf.Abs(Mathf.DeltaAngle(before.angle, current.angle)) + Mathf.Abs(Mathf.DeltaAngle(current.angle, next.angle));
 		}		
 		// Sorted in descending order, so the most angularly isolated points are tried first.
 		spawnPoints.Sort ( delegate(NavPoint a, NavPoint b) { return b.angleToNext.CompareTo(a.angleToNext); } );

@@ -187,7 +187,7 @@ public class MineMapObject : MonoBehaviour
 		m_stateMachine.SetState("Damaged");
 
 		// Explode!
-		float recipExplosionRadius = m_mineInstance.GetExplosionRadius();
+		float explosionRadius = m_mineInstance.GetExplosionRadius();
 
 		// Find targets
 		Collider[] hitObjects = Physics.OverlapSphere(transform.position, m_mineInstance.GetExplosionRadius(), LayerManager.g_attackerMask);
@@ -199,7 +199,7 @@ public class MineMapObject : MonoBehaviour
 			{
 				// Damage falls off linearly with distance from the centre. With radius 10 and a
 				// target 4 away, the factor is 0.6, so 100 damage becomes 60.
-				float distanceFactor = 1f - ((hit.transform.position - transform.position).magnitude / recipExplosionRadius);
+				float distanceFactor = 1f - ((hit.transform.position - transform.position).magnitude / explosionRadius);
 				hit.GetComponent<Health>().Damage(m_mineInstance.GetDamage() * distanceFactor, null, -1);
 			}
 		}

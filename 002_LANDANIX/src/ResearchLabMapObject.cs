@@ -50,8 +50,8 @@ public class ResearchLabMapObject : MonoBehaviour
 		m_stateMachine = gameObject.GetComponent<GOStateMachine>();
 
 		// Searched by name anywhere below this object.
-		Transform progressBarTransform = GameObjectUtils.FindChildTransform(transform, "BuildingTimeLabel");	// This transform is odd. Should be a grandchild
-		m_buildingTimeLabel = progressBarTransform.GetComponent<UILabel>();
+		Transform buildingTimeLabelTransform = GameObjectUtils.FindChildTransform(transform, "BuildingTimeLabel");	// This transform is odd. Should be a grandchild
+		m_buildingTimeLabel = buildingTimeLabelTransform.GetComponent<UILabel>();
 
 		OnCheckState();
 	}
@@ -200,7 +200,7 @@ public class ResearchLabMapObject : MonoBehaviour
 		collectVehicleResearch.Submit();
 	}
 
-	void OnCheckState(BuildingInstance factoryInstance)
+	void OnCheckState(BuildingInstance labInstance)
 	{
 		OnCheckState();
 	}
